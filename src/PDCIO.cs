@@ -127,7 +127,7 @@ namespace PDC
                     }
                     catch (Exception)
                     {
-                        _continue = false;
+                        Thread.Sleep(20); // a failed read or refresh loses this line; keep reading
                     }
                 }
                 else

@@ -37,10 +37,10 @@ using System.Windows.Forms;
             RegistryKey RK = null;
             try
             {
-                // OpenSubKey returns null when a key is missing, so the next chained OpenSubKey
-                // throws NullReferenceException; that exception is the signal to create the path
-                // instead.
-                RK =  Registry.CurrentUser.OpenSubKey("SOFTWARE", RegistryKeyPermissionCheck.ReadWriteSubTree).OpenSubKey("Talbelia", RegistryKeyPermissionCheck.ReadWriteSubTree).OpenSubKey("PDC", RegistryKeyPermissionCheck.ReadWriteSubTree);
+                // OpenSubKey returns null when a key is missing, so the next chained call throws
+                // NullReferenceException; that exception is the signal to create the path instead.
+                // A missing PDC key alone is created by its CreateSubKey.
+                RK =  Registry.CurrentUser.OpenSubKey("SOFTWARE", RegistryKeyPermissionCheck.ReadWriteSubTree).OpenSubKey("Talbelia", RegistryKeyPermissionCheck.ReadWriteSubTree).CreateSubKey("PDC", RegistryKeyPermissionCheck.ReadWriteSubTree);
             }
             catch (NullReferenceException)
             {
@@ -80,6 +80,7 @@ using System.Windows.Forms;
                 //int's
                 SelectedTabControl = Convert.ToInt16(RK.GetValue("SelectedTabControl", "0"));
                 SGZoom = Convert.ToInt16(RK.GetValue("SGZoom", "100"));
+                RK.Close();
             }
         }
 
@@ -90,7 +91,7 @@ using System.Windows.Forms;
             {
                 // Same open-then-create fallback as LoadPreviousSettings, so the key can also be
                 // created on first save.
-                RK = Registry.CurrentUser.OpenSubKey("SOFTWARE", RegistryKeyPermissionCheck.ReadWriteSubTree).OpenSubKey("Talbelia", RegistryKeyPermissionCheck.ReadWriteSubTree).OpenSubKey("PDC", RegistryKeyPermissionCheck.ReadWriteSubTree);
+                RK = Registry.CurrentUser.OpenSubKey("SOFTWARE", RegistryKeyPermissionCheck.ReadWriteSubTree).OpenSubKey("Talbelia", RegistryKeyPermissionCheck.ReadWriteSubTree).CreateSubKey("PDC", RegistryKeyPermissionCheck.ReadWriteSubTree);
             }
             catch (NullReferenceException)
             {
@@ -126,6 +127,7 @@ using System.Windows.Forms;
                 // same number.
                 RK.SetValue("SelectedTabControl", SelectedTabControl);
                 RK.SetValue("SGZoom", SGZoom);
+                RK.Close();
             }
         }
 
