@@ -31,8 +31,7 @@ namespace PDC
 
         public string waitPDCCommand(string cmd, double waitTime)
         {
-            DateTime t = DateTime.Now;
-            DateTime end = t.AddMilliseconds(waitTime);
+            DateTime end = DateTime.Now.AddMilliseconds(waitTime);
             string s = "";
 
             if (g.comm.IsOpen)
