@@ -36,7 +36,7 @@ namespace PDC
         public string Decrypt(string cipherString, string key, bool useHashing)
         {
             byte[] keyArray;
-            byte[] toEncryptArray = Convert.FromBase64String(cipherString);
+            byte[] toDecryptArray = Convert.FromBase64String(cipherString);
 
             if (useHashing)
             {
@@ -53,8 +53,8 @@ namespace PDC
             tdes.Padding = PaddingMode.PKCS7;
 
             ICryptoTransform cTransform = tdes.CreateDecryptor();
-            byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0,
-                                 toEncryptArray.Length);
+            byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0,
+                                 toDecryptArray.Length);
             tdes.Clear();
             return System.Text.Encoding.UTF8.GetString(resultArray);
         }
