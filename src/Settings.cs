@@ -140,8 +140,7 @@ using System.Windows.Forms;
         {
             if (g.pdcIsReady)
             {
-                // Each query waits 500 in the unit waitPDCCommand takes, and they run one after
-                // another.
+                // Each query waits up to 500 ms for its answer, and they run one after another.
                 PDCAutoReset = g.IO.waitPDCCommand("Xsg", 500);
                 PDCAutoPwrOff = g.IO.waitPDCCommand("Xsj", 500);
                 PDCBrightness = g.IO.waitPDCCommand("Xsw", 500);
